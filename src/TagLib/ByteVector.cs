@@ -150,7 +150,7 @@ namespace TagLib
         /// </returns>
         public string ToString(StringType type, int offset, int count)
         {
-            return Encoding.ASCII.GetString(data.ToArray(), offset, count);
+            return Encoding.ASCII.GetString(Mid(offset, count).data.ToArray());
         }
 
         /// <summary>
