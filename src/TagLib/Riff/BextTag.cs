@@ -162,7 +162,7 @@ namespace TagLib.Riff
                 {
                     // The tag is shorter than the minimum size. The tag may have been corrupted, but 
                     // is probably readable. Use what we have already and try to pull the reserved bytes and coding history fields.
-                    reserved = data.Mid(412, 180);
+                    reserved = data.Mid(412, 180).Resize(190, 0);
                     codingHistory = data.ToString(StringType.ASCII, 592, data.Count - 592).TrimEnd(new char[] { '\0', ' ' });
                 }
                 catch { }
@@ -197,11 +197,9 @@ namespace TagLib.Riff
             // LittleEndian data
             data.Add(ByteVector.FromULong(timeReference, false));
             data.Add(ByteVector.FromUShort(version, false));
-            // An empty UMID is written as 64 zero bytes.
-            data.Add(umid.Resize(64, 0));
+            // An empty UMID is written as 64 zero bytes. A copy is padded, so the field stays empty.
+            data.Add(umid.Mid(0, umid.Count).Resize(64, 0));
             // With 190 reserved bytes the fixed part totals 256+32+32+10+8+8+2+64+190 = 602 bytes.
-            // A reserved block parsed from a short tag is 180 bytes, which makes the fixed part
-            // 592 bytes.
             if (reserved == null)
             {
                 reserved = new ByteVector(190);
@@ -221,7 +219,9 @@ namespace TagLib.Riff
                 // The order is: CRLF ending, then a terminating NUL, then even length, then the
                 // next 256 boundary. For example, "A=PCM" (5 chars) becomes 7, then 8, then 256.
                 // These steps modify the field itself, so BextCodingHistory returns the padded
-                // text after Render.
+                // text after Render. The NULs of an earlier Render are dropped first, so rendering
+                // again gives the same bytes.
+                codingHistory = codingHistory.TrimEnd('\0');
                 if (!codingHistory.EndsWith("\r\n"))
                 {
                     codingHistory = codingHistory + "\r\n";
@@ -483,7 +483,7 @@ namespace TagLib.Riff
                 }
                 else
                 {
-                    if (Regex.IsMatch(value.TrimWithBOM(), "(\\d{4})|(\\d{4}[-:_\\.\\x20](0[1-9]|1[0-2]))|(\\d{4}[-:_\\.\\x20](0[1-9]|1[0-2])[-:_\\.\\x20](0[1-9]|[12][0-9]|3[01]))"))
+                    if (Regex.IsMatch(value.TrimWithBOM(), "^((\\d{4})|(\\d{4}[-:_\\.\\x20](0[1-9]|1[0-2]))|(\\d{4}[-:_\\.\\x20](0[1-9]|1[0-2])[-:_\\.\\x20](0[1-9]|[12][0-9]|3[01])))$"))
                     {
                         originationDate = value.TrimWithBOM().Replace(' ', '-').Replace(':', '-').Replace('.', '-').Replace('_', '-');
                     }

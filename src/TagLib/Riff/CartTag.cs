@@ -765,7 +765,7 @@ namespace TagLib.Riff
                         // Separators (space, colon, dot, underscore) become "-". Input that fails
                         // the pattern falls back to "1900-01-01". Render keeps only the first 10
                         // bytes.
-                        if (Regex.IsMatch(value.TrimWithBOM(), "(\\d{4})|(\\d{4}[-:_\\.\\x20](0[1-9]|1[0-2]))|(\\d{4}[-:_\\.\\x20](0[1-9]|1[0-2])[-:_\\.\\x20](0[1-9]|[12][0-9]|3[01]))"))
+                        if (Regex.IsMatch(value.TrimWithBOM(), "^((\\d{4})|(\\d{4}[-:_\\.\\x20](0[1-9]|1[0-2]))|(\\d{4}[-:_\\.\\x20](0[1-9]|1[0-2])[-:_\\.\\x20](0[1-9]|[12][0-9]|3[01])))$"))
                         {
                             startDate = value.TrimWithBOM().Replace(' ', '-').Replace(':', '-').Replace('.', '-').Replace('_', '-');
                         }
@@ -841,7 +841,7 @@ namespace TagLib.Riff
                     {
                         // A failing end date falls back to "9999-12-31". Together with the end
                         // time fallback of "23:59:59", a bad end leaves the window open.
-                        if (Regex.IsMatch(value.TrimWithBOM(), "(\\d{4})|(\\d{4}[-:_\\.\\x20](0[1-9]|1[0-2]))|(\\d{4}[-:_\\.\\x20](0[1-9]|1[0-2])[-:_\\.\\x20](0[1-9]|[12][0-9]|3[01]))"))
+                        if (Regex.IsMatch(value.TrimWithBOM(), "^((\\d{4})|(\\d{4}[-:_\\.\\x20](0[1-9]|1[0-2]))|(\\d{4}[-:_\\.\\x20](0[1-9]|1[0-2])[-:_\\.\\x20](0[1-9]|[12][0-9]|3[01])))$"))
                         {
                             endDate = value.TrimWithBOM().Replace(' ', '-').Replace(':', '-').Replace('.', '-').Replace('_', '-');
                         }
